@@ -208,10 +208,10 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = step * Time.timeScale;
             Time.time += Time.deltaTime;
-            Triggers();
             var live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Behaviour>()).ToList();
             foreach (var m in live.OfType<MonoBehaviour>())
                 if (m.enabled && !m.started) { m.started = true; m.Send("Start"); }
+            Triggers();
             foreach (var b in live) if (b.enabled && !b.destroyed) b.Frame();
             // Timers made in this frame wait for the next one; a repeat that fell behind catches up.
             for (Timer t; (t = timers.Where(x => x.at <= Time.time && x.frame < frame).OrderBy(x => x.at).FirstOrDefault()) != null;) t.Fire();
