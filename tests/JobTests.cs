@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class JobTests : System.IDisposable
 {
     readonly StringWriter output = new();
     Transform[] enemies;
@@ -18,6 +18,8 @@ public class JobTests
         System.Console.SetOut(output);
         Player.Start();
     }
+
+    public void Dispose() => File.Delete(ES2.path);
 
     static void Do(params string[] commands)
     {
