@@ -29,7 +29,7 @@ public static class Player
     {
         var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         var name = string.Join(" ", words.Skip(1));
-        var target = name == "" ? null : GameObject.Find(name);
+        GameObject Target() => name == "" ? null : GameObject.Find(name);
         switch (words.FirstOrDefault())
         {
             case null: break;
@@ -41,12 +41,12 @@ public static class Player
             case "press": case "key": Frame(name); break;
             case "axis": Input.axes[words[1]] = float.Parse(words[2]); break;
             case "button":
-                var button = target?.GetComponent<Button>();
+                var button = Target()?.GetComponent<Button>();
                 if (button && button.interactable && Shown(button.transform)) Frame(null, button.onClick);
                 else Console.WriteLine("no usable button " + name);
                 break;
-            case "hover": target?.GetComponent<TextScript>()?.StartOver(); break;
-            case "leave": target?.GetComponent<TextScript>()?.EndOver(); break;
+            case "hover": Target()?.GetComponent<TextScript>()?.StartOver(); break;
+            case "leave": Target()?.GetComponent<TextScript>()?.EndOver(); break;
             case "show": Show(); break;
             default: Console.WriteLine("unknown command: " + line); break;
         }

@@ -43,7 +43,11 @@ public class JobTests : System.IDisposable
         Do("button Play_Button");
         while (!GameObject.Find("Guerrier")) Do("wait 0.02");
         enemies = Get<EnemySpawn>("EnemySpawner").enemy;
-        if (!calm) return;
+        if (calm) Calm();
+    }
+
+    static void Calm()
+    {
         Object.Destroy(GameObject.Find("EnemySpawner"));
         Object.Destroy(GameObject.Find("EnemySpawnerHardMode"));
         Do("wait 0.02");
@@ -506,7 +510,7 @@ public class JobTests : System.IDisposable
         Assert.Same(music, GameObject.Find("Music(Clone)"));
         Assert.Equal(1, Count("Music(Clone)"));
 
-        Object.Destroy(GameObject.Find("EnemySpawner"));
+        Calm();
         Spawn(0, Angel.position);
         Do("wait 1.2");
         Assert.Equal("Score : 0\nHigh Score : 2\nKills : 0", Get<Text>("ScoreEnd").text);
