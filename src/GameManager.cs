@@ -144,6 +144,8 @@ public class GameManager : MonoBehaviour
 	}
 	
 	public void BackToMenu(){
+		// A paused game is resumed first, since the fade ticks in scaled time.
+		if(Time.timeScale==0)pause();
 		fade.enabled=true;
 		baseColor = fade.color;
 		// Each tick adds 0.01, so the fade takes about 100 ticks, roughly 1 second at timeScale 1.

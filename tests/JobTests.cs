@@ -489,6 +489,8 @@ public class JobTests : System.IDisposable
         Assert.Equal("2", TextOf("Score"));
         Assert.False(Get<Button>("Resume").interactable || Get<Text>("Resume/Text").enabled);
         Assert.True(AngelScript.enabled && Warrior.GetComponent<WarriorScript>().enabled);
+        Do("press Start", "button BackTo", "wait 1.5");
+        Assert.EndsWith("scene Menu\n", output.ToString());
     }
 
     [Fact]
