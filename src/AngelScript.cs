@@ -248,9 +248,8 @@ public class AngelScript : MonoBehaviour
             // The beam collider sits halfway between the two players.
             beamobject.position = new Vector3((WarTransform.position.x+transform.position.x)/2, (WarTransform.position.y+transform.position.y)/2, 0);
             distance = Vector2.Distance(WarTransform.position, transform.position);
-            // Length is the distance plus half the absolute Y of the midpoint; for example a
-            // distance of 4 at y = 2 gives a scale of 5.
-            beamobject.localScale = new Vector3(distance+Mathf.Abs(beamobject.position.y)/2,1,1);
+            // Length is the distance between the players; for example a distance of 4 gives a scale of 4.
+            beamobject.localScale = new Vector3(distance,1,1);
             // The direction is always chosen so it points toward the positive X side, keeping the
             // rotation between -90 and 90 degrees and the sprite upright.
             if(WarTransform.position.x>transform.position.x){
@@ -284,9 +283,9 @@ public class AngelScript : MonoBehaviour
             ing4_text.text = ing4.ToString();
         }
 
-        // Anything touched that is not an enemy counts as a pickup: it is removed, the icons are
-        // refreshed and a new ingredient is spawned.
-        if (other.tag != "Mechant" && other.tag != "MechantBleu" && other.tag != "MechantRouge") {
+        // An ingredient touched is picked up: it is removed, the icons are refreshed and a new
+        // ingredient is spawned.
+        if (other.tag == "Ing1" || other.tag == "Ing2" || other.tag == "Ing3" || other.tag == "Ing4") {
             Destroy(other.gameObject);
             CheckPotions();
             ingSpawn.Spawn();
