@@ -51,7 +51,7 @@ public class EnemySpawn : MonoBehaviour
                 nextSuperEnemy -= 1;
             }
             //spawner en fonction de la position de la caméra
-            randomNumber = Mathf.RoundToInt(Random.Range(1f,4f));
+            randomNumber = Random.Range(1,5);
             if(randomNumber==1){
                 // Each side spawns one unit beyond the visible orthographic bounds, so the enemy
                 // enters from off-screen.
