@@ -61,6 +61,12 @@ namespace UnityEngine
         public void SetActive(bool value) => active = value;
         public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
 
+        // A message to each of the object's scripts that has the method.
+        internal void Send(string message, params object[] args)
+        {
+            foreach (var m in components.OfType<MonoBehaviour>().ToList()) m.Send(message, args);
+        }
+
         public T GetComponentInChildren<T>() where T : Component => !activeInHierarchy ? null
             : GetComponent<T>() ?? transform.children.Select(c => c.gameObject.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
 
@@ -219,7 +225,7 @@ namespace UnityEngine
             if (quitting)
             {
                 quit = true;
-                foreach (var m in objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList()) m.Send("OnApplicationQuit");
+                foreach (var g in objects.ToList()) g.Send("OnApplicationQuit");
                 foreach (var g in objects.Where(g => g.transform.parent == null).ToList()) Kill(g);
                 Console.WriteLine("quit");
             }
@@ -241,7 +247,7 @@ namespace UnityEngine
         {
             if (g.destroyed) return;
             foreach (var c in g.transform.children.ToList()) Kill(c.gameObject);
-            foreach (var m in g.components.OfType<MonoBehaviour>()) m.Send("OnDestroy");
+            g.Send("OnDestroy");
             foreach (var c in g.components) c.destroyed = true;
             g.destroyed = true;
             objects.Remove(g);
@@ -258,7 +264,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                     if ((colliders[i].GetComponent<Rigidbody2D>() || colliders[j].GetComponent<Rigidbody2D>()) && colliders[i].Overlaps(colliders[j]))
                         now.Add((colliders[i], colliders[j]));
-            foreach (var (a, b) in now.Except(touching).ToList()) { a.Tell(b); b.Tell(a); }
+            foreach (var (a, b) in now.Except(touching).ToList()) { a.gameObject.Send("OnTriggerEnter2D", b); b.gameObject.Send("OnTriggerEnter2D", a); }
             touching = now;
         }
     }
@@ -365,7 +371,7 @@ namespace UnityEngine
         {
             if (clipEvent == null || (played += Time.deltaTime) < clipLength) return;
             played -= clipLength;
-            foreach (var m in gameObject.components.OfType<MonoBehaviour>().ToList()) m.Send(clipEvent);
+            gameObject.Send(clipEvent);
         }
     }
 
@@ -376,11 +382,6 @@ namespace UnityEngine
 
         internal bool Overlaps(Collider2D other) => other is CircleCollider2D c ? Gap(c.transform.position) <= c.Radius
             : this is CircleCollider2D d && other.Gap(d.transform.position) <= d.Radius;
-
-        internal void Tell(Collider2D other)
-        {
-            foreach (var m in gameObject.components.OfType<MonoBehaviour>().ToList()) m.Send("OnTriggerEnter2D", other);
-        }
     }
 
     public class CircleCollider2D : Collider2D
