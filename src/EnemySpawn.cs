@@ -38,7 +38,7 @@ public class EnemySpawn : MonoBehaviour
             if(nextSuperEnemy==0){  //spawn du prof en fonction de sa fréquence
                 // Random.Range with ints excludes the upper bound, so this picks enemy[1] or
                 // enemy[2].
-                prefobj = Instantiate(enemy[Random.Range(1,3)], transform.position, transform.rotation) as Transform;
+                prefobj = Instantiate(enemy[Random.Range(1,3)], transform.position, transform.rotation);
                 intRandomNumber = Random.Range(1,superEnemyFrequency+1);
                 // What was left over from the last draw is carried forward, so super enemies
                 // average one per superEnemyFrequency spawns; for example a draw of 2 with
@@ -47,7 +47,7 @@ public class EnemySpawn : MonoBehaviour
                 remainOfLastSuperEnemy = superEnemyFrequency - intRandomNumber;
             }
             else{   //spawn d'un prof standard
-                prefobj = Instantiate(enemy[0], transform.position, transform.rotation) as Transform;
+                prefobj = Instantiate(enemy[0], transform.position, transform.rotation);
                 nextSuperEnemy -= 1;
             }
             //spawner en fonction de la position de la caméra

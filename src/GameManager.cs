@@ -44,7 +44,7 @@ public class GameManager : MonoBehaviour
 		// track.
 		if(GameObject.Find("Music(Clone)"))Music=GameObject.Find("Music(Clone)").transform;
 		else{
-			prefobj = Instantiate(Music, transform.position, transform.rotation) as Transform;
+			prefobj = Instantiate(Music, transform.position, transform.rotation);
 			Music=GameObject.Find("Music(Clone)").transform;
 			DontDestroyOnLoad(Music.gameObject);
 		}

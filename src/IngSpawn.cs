@@ -27,19 +27,19 @@ public class IngSpawn : MonoBehaviour {
 		// Cases 1 and 2 are the top corners, cases 3 and 4 the bottom ones, left then right.
 		switch(randPos){
 			case 1:
-				newPosition=(Vector3)Camera.main.ScreenToWorldPoint(new Vector3(Random.Range(length,1.3f*length2),Random.Range(Screen.height - length2,Screen.height - length)));
+				newPosition=Camera.main.ScreenToWorldPoint(new Vector3(Random.Range(length,1.3f*length2),Random.Range(Screen.height - length2,Screen.height - length)));
 				break;
 			case 2:
-				newPosition=(Vector3)Camera.main.ScreenToWorldPoint(new Vector3(Random.Range(Screen.width - 1.3f*length2,Screen.width - length),Random.Range(Screen.height - length2,Screen.height - length)));
+				newPosition=Camera.main.ScreenToWorldPoint(new Vector3(Random.Range(Screen.width - 1.3f*length2,Screen.width - length),Random.Range(Screen.height - length2,Screen.height - length)));
 				break;
 			case 3:
-				newPosition=(Vector3)Camera.main.ScreenToWorldPoint(new Vector3(Random.Range(length,1.3f*length2),Random.Range(length,length2)));
+				newPosition=Camera.main.ScreenToWorldPoint(new Vector3(Random.Range(length,1.3f*length2),Random.Range(length,length2)));
 				break;
 			case 4:
-				newPosition=(Vector3)Camera.main.ScreenToWorldPoint(new Vector3(Random.Range(Screen.width - 1.3f*length2,Screen.width - length),Random.Range(length,length2)));
+				newPosition=Camera.main.ScreenToWorldPoint(new Vector3(Random.Range(Screen.width - 1.3f*length2,Screen.width - length),Random.Range(length,length2)));
 				break;
 		}	
-		prefobj = Instantiate(ingredients[Random.Range(0,ingredients.Length)], newPosition, transform.rotation) as Transform;
+		prefobj = Instantiate(ingredients[Random.Range(0,ingredients.Length)], newPosition, transform.rotation);
 		// z follows y, so objects lower on screen sit nearer the camera.
 		prefobj.position=new Vector3(prefobj.position.x,prefobj.position.y,prefobj.position.y);
 		lastSpawnPosition=randPos;

@@ -33,7 +33,7 @@ public class MenuManager : MonoBehaviour {
 		else{
 			// First visit: create the persistent instance and reset it to qwerty, though a saved
 			// azerty choice is applied in its own Start.
-			prefobj = Instantiate(KeyboardMode.transform, transform.position, transform.rotation) as Transform;
+			prefobj = Instantiate(KeyboardMode.transform, transform.position, transform.rotation);
 			KeyboardMode = GameObject.Find("KeyboardMode(Clone)");
 			KeyboardMode.GetComponent<KeyboardMode>().isQwerty=true;
 			KeyboardMode.GetComponent<KeyboardMode>().axisNameH="Horizontal";
