@@ -34,7 +34,7 @@ public class WarriorScript : MonoBehaviour
 	{
 		Vector2 mousePositionInPixelCoordinates = Input.mousePosition;
 
-		Vector2 mousePosition = Camera.main.ScreenToWorldPoint(new Vector2 (mousePositionInPixelCoordinates.x,mousePositionInPixelCoordinates.y));
+		Vector2 mousePosition = Camera.main.ScreenToWorldPoint(mousePositionInPixelCoordinates);
 		
 		Vector2 dashDirection = new Vector2(mousePosition.x-transform.position.x, mousePosition.y-transform.position.y).normalized;
 		
