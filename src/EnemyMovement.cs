@@ -6,9 +6,9 @@ public class EnemyMovement : MonoBehaviour
     public float ennemySpeed = 1.0f;
     Transform player1;
     Transform player2;
-    Transform nearlyPlayer;
-    float play1m;
-    float play2m;
+    Transform nearestPlayer;
+    float distanceToPlayer1;
+    float distanceToPlayer2;
     GameManager gameManager;
 
     // Start is called before the first execution of Update after the MonoBehaviour is created
@@ -23,19 +23,19 @@ public class EnemyMovement : MonoBehaviour
     void Update()
     {
         //recherche quel est le joueur le plus proche
-        play1m = Vector2.Distance(player1.position, transform.position);
-        play2m = Vector2.Distance(player2.position, transform.position);
+        distanceToPlayer1 = Vector2.Distance(player1.position, transform.position);
+        distanceToPlayer2 = Vector2.Distance(player2.position, transform.position);
         // On a tie the angel is chosen.
-        if(play1m<play2m){
-            nearlyPlayer = player1;
+        if(distanceToPlayer1<distanceToPlayer2){
+            nearestPlayer = player1;
         }
         else{
-           nearlyPlayer = player2; 
+           nearestPlayer = player2; 
         }
 
         // déplace en direction du joueur le plus proche
-        Vector2 aimingPlayer = new Vector2(nearlyPlayer.transform.position.x - transform.position.x, 
-                                    nearlyPlayer.transform.position.y - transform.position.y).normalized;
+        Vector2 aimingPlayer = new Vector2(nearestPlayer.transform.position.x - transform.position.x, 
+                                    nearestPlayer.transform.position.y - transform.position.y).normalized;
 
         //blocage de la rotation en cas de game over
         if(!gameManager.isGameOver){
