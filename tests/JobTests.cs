@@ -1,4 +1,4 @@
-// One test a job of ../shared/JOBS.md, each driving the game through the start's typed commands and scenes.
+// One test a job of the game, each driving the game through the start's typed commands and scenes.
 using System.IO;
 using System.Linq;
 using UnityEngine;
